@@ -16,5 +16,6 @@ public class Background : MonoBehaviour
 	}
 
 	public void ChangeSprite(){
+		_sprite.SetSprite (SpriteColls.Instance.spriteColls [AppData.Instance.currentSkin], "background");
 	}
 }

@@ -71,6 +71,7 @@ public class ShopItem : MonoBehaviour
 			#if PLATFORM_ANDROID
 			Utils.ShareITwitter("");
 			#endif
+			Shop.Instance.lockScreen (false);
 
 		} else {
 			if (AppData.Instance.currentCoins >= price) {

@@ -86,6 +86,7 @@ public class UI_Controller : MonoBehaviour
 
 		ShowGameOver(false);
 		pausePanel.SetActive(false);
+		GameController.Instance.Play ();
 	}
 
 	public void Pause(){

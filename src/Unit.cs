@@ -27,7 +27,6 @@ public class Unit : MonoBehaviour
 	}
 
 	void Start(){
-		Init (CellType.unit_1);
 	}
 
 	public void Init(CellType type, bool firstLaunch = false) {

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PlayButton : MonoBehaviour
+{
+	public void ShowPlayButton(){
+		gameObject.SetActive (true);
+	}
+}
