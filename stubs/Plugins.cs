@@ -55,7 +55,7 @@ namespace SA.Analytics.Google
 namespace GoogleMobileAds.Api { class Imported { } }
 namespace CodeStage.AntiCheat.ObscuredTypes { class Imported { } }
 
-public enum GADBannerSize { BANNER, SMART_BANNER }
+public enum GADBannerSize { SMART_BANNER }
 
 public class GoogleMobileAdBanner { }
 

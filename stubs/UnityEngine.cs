@@ -227,7 +227,7 @@ namespace UnityEngine
 		public static Color clear => new Color(0, 0, 0, 0);
 	}
 
-	public enum TextAnchor { UpperCenter, MiddleCenter, LowerCenter }
+	public enum TextAnchor { LowerCenter }
 	public enum KeyCode { Escape }
 
 	public static class Mathf
