@@ -124,7 +124,8 @@ public class Scene
 	/// </summary>
 	public string Do(string command){
 		string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		switch (words.FirstOrDefault()) {
+		string name = words.FirstOrDefault() ?? "";
+		switch (name) {
 		case "tap": Input.Tap(new Vector3(int.Parse(words[2]), -int.Parse(words[1]), 0)); break;
 		case "esc": Input.Press(KeyCode.Escape); break;
 		case "Next": ui.Tutorial.Next(); break;
@@ -132,7 +133,7 @@ public class Scene
 		case "Switch": (ui.pausePanel.activeSelf ? ui.pauseSound : ui.menuSound).Switch(); break;
 		case "Buy": shop.items[int.Parse(words[1])].Buy(); break;
 		default:
-			MethodInfo button = typeof(UI_Controller).GetMethod(words.FirstOrDefault() ?? "", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes);
+			MethodInfo button = typeof(UI_Controller).GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes);
 			if (button == null)
 				return "unknown command: " + command + "\n";
 			button.Invoke(ui, null);

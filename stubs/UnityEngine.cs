@@ -144,10 +144,7 @@ namespace UnityEngine
 		/// <summary>Loads the built scene: every Awake, then every OnEnable.</summary>
 		public static void Load(){
 			List<MonoBehaviour> all = Behaviours();
-			foreach (MonoBehaviour b in all) {
-				b.awoken = true;
-				Call(b, "Awake");
-			}
+			all.ForEach(Awaken);
 			loaded = true;
 			all.ForEach(b => Call(b, "OnEnable"));
 		}
@@ -157,11 +154,15 @@ namespace UnityEngine
 			if (!o.activeSelf)
 				return;
 			foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().ToList()) {
-				if (!b.awoken) {
-					b.awoken = true;
-					Call(b, "Awake");
-				}
+				Awaken(b);
 				Call(b, "OnEnable");
+			}
+		}
+
+		static void Awaken(MonoBehaviour b){
+			if (!b.awoken) {
+				b.awoken = true;
+				Call(b, "Awake");
 			}
 		}
 
