@@ -29,8 +29,9 @@ public class AnimTool : MonoBehaviour
 	}
 
 	public void Scale(Vector3 _from, Vector3 _to, System.Action _callback){
-		// Stops only the pulse, so a blink can keep running while the piece scales.
+		// Stops the pulse and an earlier scale, so a blink can keep running while the piece scales.
 		StopCoroutine ("RotateAndScaling");
+		StopCoroutine ("Scaling");
 		from = _from;
 		to = _to;
 		callback = _callback;
@@ -39,7 +40,7 @@ public class AnimTool : MonoBehaviour
 	}
 
 	public void TouchAnimation(){
-		StopAllCoroutines ();
+		Stop ();
 		StartCoroutine ("RotateAndScaling");
 	}
 
@@ -47,8 +48,11 @@ public class AnimTool : MonoBehaviour
 		StartCoroutine ("SigningUp");
 	}
 
+	// A blink runs on to its end: stopped halfway, it would leave the sprite clear.
 	public void Stop(){
-		StopAllCoroutines ();
+		StopCoroutine ("Scaling");
+		StopCoroutine ("RotateAndScaling");
+		StopCoroutine ("Rotating");
 	}
 
 	IEnumerator Scaling(){
