@@ -37,7 +37,7 @@ public class Unit : MonoBehaviour
 
 		if (firstLaunch) {
 
-			ChangeSprite ((CellType)type);
+			ChangeSprite (type);
 			_animTool.Scale (new Vector3 (0.25f, 0.25f, 0.25f), new Vector3 (0.9f, 0.9f, 0.9f), ScalingAnimationCompleted);
 		}
 	}
@@ -81,7 +81,7 @@ public class Unit : MonoBehaviour
 
 		_sprite.scale = new Vector3 (0.9f, 0.9f, 0.9f);
 		this.ChangeSprite (this.type);
-		_sprite.SetSprite (SpriteColls.Instance.spriteColls [(int)AppData.Instance.currentSkin], this.type.ToString ());
+		_sprite.SetSprite (SpriteColls.Instance.spriteColls [AppData.Instance.currentSkin], this.type.ToString ());
 
 		AppData.Instance.selectedUnit = null;
 		StateMachine.Instance.currentState = State.WaitingToSelect;
@@ -185,8 +185,8 @@ public class Unit : MonoBehaviour
 		// A type of 0 has no sprite, so the current one is kept.
 		if (type == 0)
 			return;
-		_sprite.SetSprite (SpriteColls.Instance.spriteColls [(int)AppData.Instance.currentSkin], type.ToString ());
-		_animatedSprite.Library = SpriteColls.Instance.animations [(int)AppData.Instance.currentSkin];
+		_sprite.SetSprite (SpriteColls.Instance.spriteColls [AppData.Instance.currentSkin], type.ToString ());
+		_animatedSprite.Library = SpriteColls.Instance.animations [AppData.Instance.currentSkin];
 
 		_sprite.color = AppData.Instance.skin.units.c;
 	}
