@@ -175,15 +175,15 @@ public class Unit : MonoBehaviour
 		ScreenLocker.Instance.Unlock ();
 	}
 
-	private void BangAnimationCompleted(tk2dSpriteAnimator t, tk2dSpriteAnimationClip t1){
+	private void BangAnimationCompleted(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip){
 		this._animatedSprite.AnimationCompleted -= this.BangAnimationCompleted;
 		_sprite.scale = new Vector3 (0.9f, 0.9f, 0.9f);
 		Destroy (gameObject);
 	}
 
 	private void ChangeSprite(CellType type){
-		// A type of 0 has no sprite, so the current one is kept.
-		if (type == 0)
+		// Empty has no sprite, so the current one is kept.
+		if (type == CellType.Empty)
 			return;
 		_sprite.SetSprite (SpriteColls.Instance.spriteColls [AppData.Instance.currentSkin], type.ToString ());
 		_animatedSprite.Library = SpriteColls.Instance.animations [AppData.Instance.currentSkin];
