@@ -24,13 +24,13 @@ public class Tutorial : MonoBehaviour
 		if (current == 1)
 			return;
 		current--;
-		clip.Play (("tut"+current));
+		clip.Play ("tut"+current);
 	}
 
 	public void Next(){
 		if (current == 3)
 			return;
 		current++;
-		clip.Play (("tut"+current));
+		clip.Play ("tut"+current);
 	}
 }
