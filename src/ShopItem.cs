@@ -69,7 +69,7 @@ public class ShopItem : MonoBehaviour
 			}
 		} else if (forTwitter) {
 			#if PLATFORM_ANDROID
-			Utils.ShareITwitter("");
+			Utils.ShareOnTwitter("");
 			#endif
 			Shop.Instance.lockScreen (false);
 
